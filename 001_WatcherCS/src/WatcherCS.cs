@@ -20,8 +20,8 @@ namespace WatcherCS
 		private static string UpdateLocation = "http://www.updates.example/Watcher/WatcherCSLib.dll";
 		private static string SSUpdateLocation = "http://www.updates.example/Watcher/WatcherSSLib.dll";
 		private static Process Me = Process.GetCurrentProcess();
-		private static string DLLLocation = Me.MainModule.FileName.Substring(0, Me.MainModule.FileName.LastIndexOf(@"\")) + @"\WatcherCSLib.dll";
-		private static string SSDLLLocation = Me.MainModule.FileName.Substring(0, Me.MainModule.FileName.LastIndexOf(@"\")) + @"\WatcherSSLib.dll";
+		private static string DLLLocation = Path.Combine(Application.StartupPath, "WatcherCSLib.dll");
+		private static string SSDLLLocation = Path.Combine(Application.StartupPath, "WatcherSSLib.dll");
 
 		private System.Windows.Forms.Label label1;
 		/// <summary>
