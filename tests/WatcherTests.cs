@@ -21,6 +21,7 @@ namespace WatcherTests
 	{
 		string Folder = Path.Combine(Path.GetTempPath(), "watcher-test-" + Guid.NewGuid().ToString("N"));
 		MainWindow Window;
+		string Caption;
 
 		public WatcherTests()
 		{
@@ -76,6 +77,25 @@ namespace WatcherTests
 				}
 			}));
 			return Server;
+		}
+
+		/// <summary>
+		/// Closes the next message box that shows and keeps its caption.
+		/// </summary>
+		void CloseMessage()
+		{
+			System.Windows.Forms.Timer Closer = new System.Windows.Forms.Timer();
+			Closer.Tick += delegate
+			{
+				Form Message = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (Message.Modal)
+				{
+					Caption = Message.Text;
+					Message.Close();
+					Closer.Stop();
+				}
+			};
+			Closer.Start();
 		}
 
 		void Open()
@@ -261,23 +281,25 @@ namespace WatcherTests
 		public void EmptyFolderIsRefused()
 		{
 			Open();
-			string Caption = null;
-			System.Windows.Forms.Timer CloseMessage = new System.Windows.Forms.Timer();
-			CloseMessage.Tick += delegate
-			{
-				Form Message = Application.OpenForms[Application.OpenForms.Count - 1];
-				if (Message.Modal)
-				{
-					Caption = Message.Text;
-					Message.Close();
-				}
-			};
-			CloseMessage.Start();
+			CloseMessage();
 			Click("buttonAdd");
-			CloseMessage.Stop();
 			Assert.Equal("Watcher Message", Caption);
 			Assert.Empty(Field<ListBox>(Window, "listWatches").Items);
 			Assert.False(File.Exists(MainWindow.OptionsLocation));
+		}
+
+		[Fact]
+		public void ProgramThatCannotStartIsTold()
+		{
+			Open();
+			Type("textPath", Folder);
+			Tick("checkDisplayPopup", false);
+			Tick("checkAutomaticInvoke", true);
+			Type("textProgramToInvoke", Folder + "/no-such-program");
+			Click("buttonAdd");
+			CloseMessage();
+			File.Create(Path.Combine(Folder, "e.txt")).Close();
+			Assert.True(Pump(() => Caption == "Watcher Message"));
 		}
 
 		[Fact]

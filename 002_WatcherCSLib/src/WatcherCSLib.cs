@@ -92,6 +92,7 @@ namespace WatcherCSLib
 			LoadOptions();
 			ShowOptions(NewOptions());
 			StartWatching();
+			// Wired after loading, so that showing the loaded values saves nothing.
 			this.checkViewNotifications.CheckedChanged += new EventHandler(this.GeneralOptions_Changed);
 			this.numericOpacity.ValueChanged += new EventHandler(this.GeneralOptions_Changed);
 		}

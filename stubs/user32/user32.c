@@ -26,12 +26,15 @@ static void *control_from_handle(void *hWnd)
 	return invoke("Control", "FromHandle", NULL, args, 1);
 }
 
-/* Shows the window: Control.Visible = true. */
+/* Shows the window: Control.Visible = true, without the rescaling that WinForms does when it
+ * loads a form, which a native ShowWindow doesn't run (Form.AutoScale = false first). */
 int ShowWindow(void *hWnd, int flags)
 {
-	unsigned char visible = 1;
-	void *args[] = { &visible };
-	invoke("Control", "set_Visible", control_from_handle(hWnd), args, 1);
+	void *control = control_from_handle(hWnd);
+	unsigned char no = 0, yes = 1;
+	void *autoscale[] = { &no }, *visible[] = { &yes };
+	invoke("Form", "set_AutoScale", control, autoscale, 1);
+	invoke("Control", "set_Visible", control, visible, 1);
 	return 1;
 }
 
