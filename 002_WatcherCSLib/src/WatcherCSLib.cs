@@ -293,8 +293,9 @@ namespace WatcherCSLib
 			}
 
 			Alert NewAlert = new Alert(Option.Path, OldName, e.Name, DateTime.Now, e.ChangeType);
-			string NotificationText = Option.Text + " " + e.ChangeType + " " + Names;
-			listAlerts.Items.Add(NewAlert.DateTimeOfAlert + "  " + Option.Path + "  " + e.ChangeType + " " + Names);
+			string Change = e.ChangeType + " " + Names;
+			string NotificationText = Option.Text + " " + Change;
+			listAlerts.Items.Add(NewAlert.DateTimeOfAlert + "  " + Option.Path + "  " + Change);
 
 			NotificationWindow Notification = null;
 			if (Option.DisplayPopup && GeneralOption.ViewNotifications && Option.WindowsOpen < Option.MaxWindows)
