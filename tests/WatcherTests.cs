@@ -316,19 +316,16 @@ namespace WatcherTests
 			Launcher.GetField("SSDLLLocation", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, SSLib);
 			MethodInfo GetUpdate = Launcher.GetMethod("GetUpdate", BindingFlags.NonPublic | BindingFlags.Static);
 
-			TcpListener Free = new TcpListener(IPAddress.Loopback, 0);
-			Free.Start();
-			int Port = ((IPEndPoint)Free.LocalEndpoint).Port;
-			Free.Stop();
 			string Script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/update-site/serve.py");
-			Process Server = StartServer("\"" + Script + "\" " + Port + " \"" + Path.Combine(Folder, "site") + "\"", Port, new StringBuilder());
+			Process Server = StartServer("\"" + Script + "\" 8026 \"" + Path.Combine(Folder, "site") + "\"", 8026, new StringBuilder());
 			try
 			{
-				WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + Port);
-				// GetUpdate leaves the version's response open; it runs twice here.
-				ServicePointManager.DefaultConnectionLimit = 10;
-
-				File.WriteAllText(Path.Combine(Site, "Watcher.ver"), "1.0.0.0");
+				WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:8026");
+				// Not while the site's certificate is untrusted, nor for the same version.
+				File.WriteAllText(Path.Combine(Site, "Watcher.ver"), "1.0.0.1");
+				GetUpdate.Invoke(null, null);
+				ServicePointManager.ServerCertificateValidationCallback = delegate { return true; };
+				File.WriteAllText(Path.Combine(Site, "Watcher.ver"), "1.0.0.0\n");
 				GetUpdate.Invoke(null, null);
 				Assert.Equal("old placeholder", File.ReadAllText(SSLib));
 

@@ -16,9 +16,9 @@ namespace WatcherCS
 	public class WatcherCS : System.Windows.Forms.Form
 	{
 		
-		private static string UpdateVersionLocation = "http://www.updates.example/Watcher/Watcher.ver";
-		private static string UpdateLocation = "http://www.updates.example/Watcher/WatcherCSLib.dll";
-		private static string SSUpdateLocation = "http://www.updates.example/Watcher/WatcherSSLib.dll";
+		private static string UpdateVersionLocation = "https://www.updates.example/Watcher/Watcher.ver";
+		private static string UpdateLocation = "https://www.updates.example/Watcher/WatcherCSLib.dll";
+		private static string SSUpdateLocation = "https://www.updates.example/Watcher/WatcherSSLib.dll";
 		private static Process Me = Process.GetCurrentProcess();
 		private static string DLLLocation = Path.Combine(Application.StartupPath, "WatcherCSLib.dll");
 		private static string SSDLLLocation = Path.Combine(Application.StartupPath, "WatcherSSLib.dll");
@@ -169,7 +169,7 @@ namespace WatcherCS
 			// Compare values and if network update file is more recent than display message and update file
 			try
 			{
-				if ((string.CompareOrdinal(lVer, nVer) < 0) || !File.Exists(DLLLocation) || !File.Exists(SSDLLLocation))
+				if (!File.Exists(DLLLocation) || !File.Exists(SSDLLLocation) || (new Version(lVer) < new Version(nVer.Trim())))
 				{
 					WatcherCS thisForm = new WatcherCS();
 					thisForm.Visible = true;
@@ -189,6 +189,7 @@ namespace WatcherCS
 						Thread.Sleep(300);
 					}
 					thisForm.Fade(90, 0, 0.001);
+					thisForm.Close();
 				}
 			}
 			catch(Exception)
@@ -205,6 +206,7 @@ namespace WatcherCS
 				Stream fStream = new System.Net.WebClient().OpenRead(UpdateVersionLocation);
 				StreamReader sr = new StreamReader(fStream);
 				retValue = sr.ReadToEnd();
+				sr.Close();
 			}
 			catch (Exception)
 			{

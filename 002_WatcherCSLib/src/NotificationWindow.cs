@@ -111,8 +111,11 @@ namespace WatcherCSLib
 				}
 			}
 
+			Graphics
+				Measure = CreateGraphics();
 			SizeF 
-				SingleLineSize = CreateGraphics().MeasureString ( LongestLine, linkLabel1.Font );
+				SingleLineSize = Measure.MeasureString ( LongestLine, linkLabel1.Font );
+			Measure.Dispose();
 			
 			// Width pads the longest line by 18 pixels; height is one line plus 7 pixels, times
 			// the line count. Title plus "\n\n" plus one text line gives three lines.
@@ -137,7 +140,7 @@ namespace WatcherCSLib
 			// The title link covers the title characters; the second link starts right after it
 			// and spans the rest of the text.
 			linkLabel1.Links.Add ( 0, NotificationOption.Title.Length, "Title" );
-			linkLabel1.Links.Add ( NotificationOption.Title.Length, linkLabel1.Text.Length, "Subject" );
+			linkLabel1.Links.Add ( NotificationOption.Title.Length, linkLabel1.Text.Length - NotificationOption.Title.Length, "Subject" );
 
 			linkLabel1.Tag = AlertObject;
 
