@@ -26,11 +26,11 @@ namespace WatcherCSLib
 			{
 				VoiceTranslator = new SpVoiceClass();
 				// Text is read as XML, so text that is not valid XML makes Speak throw.
-				Flags = SpeechVoiceSpeakFlags.SVSFIsXML;;
+				Flags = SpeechVoiceSpeakFlags.SVSFIsXML;
 				Text = TextToTranslate;
 				ParentNotificationWindow = parent;
 			}
-			catch ( Exception ex )
+			catch ( Exception )
 			{
 			}
 		}
@@ -49,7 +49,7 @@ namespace WatcherCSLib
 			{
 				VoiceTranslator.Speak ( Text, Flags );
 			}
-			catch ( Exception ex )
+			catch ( Exception )
 			{
 				MessageBox.Show ( Text + "\n\nContains invalid flags.", "Watcher Message", MessageBoxButtons.OK, MessageBoxIcon.Warning );
 			}
