@@ -179,11 +179,11 @@ namespace WatcherCSLib
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
 			LinearGradientBrush
-				gradiantFill = new LinearGradientBrush ( e.ClipRectangle, Color.WhiteSmoke, NotificationOption.NotificationColor, LinearGradientMode.Vertical );
+				gradientFill = new LinearGradientBrush ( e.ClipRectangle, Color.WhiteSmoke, NotificationOption.NotificationColor, LinearGradientMode.Vertical );
 			
-			e.Graphics.FillRectangle ( gradiantFill, e.ClipRectangle );
+			e.Graphics.FillRectangle ( gradientFill, e.ClipRectangle );
 
-			gradiantFill.Dispose();
+			gradientFill.Dispose();
 		}
 
 		/// <summary>
@@ -199,7 +199,7 @@ namespace WatcherCSLib
 
 					NotificationOption.WindowsOpen++;
 
-					FadeNotification ( 0, (decimal) NotificationOption.NotificationOpacity, 0.002 );
+					FadeNotification ( 0, NotificationOption.NotificationOpacity, 0.002 );
 					
 					ClockState = ClockStates.Showing;
 					// WaitTime is in seconds; 5 gives a 5000 ms display time.
@@ -225,7 +225,7 @@ namespace WatcherCSLib
 					}
 					else
 					{
-						FadeNotification ( (decimal) NotificationOption.NotificationOpacity, 0, 0.002 );
+						FadeNotification ( NotificationOption.NotificationOpacity, 0, 0.002 );
 
 						// The last position is stored back into the options, so the next pop-up
 						// with these options opens at the same place.
@@ -252,10 +252,7 @@ namespace WatcherCSLib
 		/// <returns>The interval time in milliseconds.</returns>
 		private int GetDynamicWaitTimeAdjustment()
 		{
-			int
-				TimeInSeconds = NotificationOption.WaitTime;
-
-			return TimeInSeconds * 1000;
+			return NotificationOption.WaitTime * 1000;
 		}
 
 		/// <summary>
