@@ -15,7 +15,7 @@ using MainWindow = WatcherCSLib.WatcherCSLib;
 namespace WatcherTests
 {
 	/// <summary>
-	/// The jobs through the real main window under Xvfb, and the launcher's update.
+	/// Watcher's alerts through the real main window under Xvfb, and the launcher's update.
 	/// </summary>
 	public class WatcherTests
 	{
